@@ -203,8 +203,8 @@ namespace UnityEngine {
 			float nearest = float.MaxValue;
 			foreach (var c in Engine.scene.OfType<Collider>()) {
 				var to = c.transform.position - origin;
-				float along = Vector3.Dot(to, d), r2 = c.radius * c.radius, miss = Vector3.Dot(to, to) - along * along;
-				if (Vector3.Dot(to, to) <= r2 || along < 0 || miss > r2)
+				float along = Vector3.Dot(to, d), r2 = c.radius * c.radius, distance2 = Vector3.Dot(to, to), miss = distance2 - along * along;
+				if (distance2 <= r2 || along < 0 || miss > r2)
 					continue;
 				float at = along - MathF.Sqrt(r2 - miss);
 				if (at < nearest) {
