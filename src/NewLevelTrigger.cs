@@ -12,7 +12,8 @@ public class NewLevelTrigger : MonoBehaviour {
 	private float timeStamp;
 	public float wait = 10;
 
-	void Start () {
+	// Awake, so that it runs before the spawners' Start sets the final wave.
+	void Awake () {
 		enemies = 0;
 		curwave = 0;
 		finalwave = 1;

@@ -8,9 +8,9 @@ public class PlayerMove : MonoBehaviour {
 	private float zspeed = 0;
 	
 	
-	// Update is called once per frame
-	void Update () {
-		// Reset each frame so released keys stop adding force.
+	// FixedUpdate is called once per physics step, so the push does not depend on frame rate.
+	void FixedUpdate () {
+		// Reset each step so released keys stop adding force.
 		xspeed = 0;
 		yspeed = 0;
 		zspeed = 0;

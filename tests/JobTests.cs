@@ -53,6 +53,10 @@ public class JobTests {
 		body.velocity = new Vector3();
 		Run(0.1f);
 		Near(new Vector3(0, 0, -1), body.velocity.normalized);
+		body.velocity = new Vector3();
+		for (int i = 0; i < 10; i++)
+			Engine.Step(0.01f);
+		Near(new Vector3(0, 0, -0.1f), body.velocity);
 	}
 
 	[Fact]
@@ -182,6 +186,9 @@ public class JobTests {
 		var spawn = new GameObject("Spawner").AddComponent<Spawner>();
 		spawn.EnemyObject = enemy;
 		spawn.spawncount = new[] { 1 };
+		// The level manager's Start now runs after the spawner's.
+		Engine.scene.Remove(level);
+		Engine.scene.Add(level);
 		Assert.False(Run(1));
 		Named("Enemy(Clone)")[0].GetComponent<Health>().TakeDamage(200);
 		Assert.True(Run(0.2f));

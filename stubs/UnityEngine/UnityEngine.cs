@@ -254,6 +254,8 @@ namespace UnityEngine {
 		internal static readonly List<Object> dying = new List<Object>();
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 		static HashSet<Collider> present = new HashSet<Collider>();
+		const float fixedStep = 0.02f;
+		static float physicsTime;
 
 		public static void Reset() {
 			scene.Clear();
@@ -261,6 +263,7 @@ namespace UnityEngine {
 			touching.Clear();
 			present.Clear();
 			Time.time = 0;
+			physicsTime = 0;
 			Input.keys.Clear();
 			Input.axes.Clear();
 			Random.generator = new System.Random(1);
@@ -268,21 +271,26 @@ namespace UnityEngine {
 			SceneManagement.SceneManager.pending = null;
 		}
 
-		/// <summary>Runs one frame; true when a scene load was carried out at its end.</summary>
+		/// <summary>Runs one frame, with as many physics steps of fixedStep as its time holds; true
+		/// when a scene load was carried out at its end.</summary>
 		public static bool Step(float seconds) {
 			Time.time += seconds;
-			foreach (var s in Scripts())
-				if (!s.started) {
-					s.started = true;
-					s.Send("Start");
-				}
-			Send("FixedUpdate");
-			foreach (var body in scene.OfType<Rigidbody>()) {
-				body.velocity += body.force * (seconds / body.mass);
-				body.force = new Vector3();
-				body.transform.position += body.velocity * seconds;
+			var fresh = Scripts().Where(s => !s.started).ToList();
+			foreach (var s in fresh)
+				s.Send("Awake");
+			foreach (var s in fresh) {
+				s.started = true;
+				s.Send("Start");
 			}
-			Contacts();
+			for (physicsTime += seconds; physicsTime >= fixedStep; physicsTime -= fixedStep) {
+				Send("FixedUpdate");
+				foreach (var body in scene.OfType<Rigidbody>()) {
+					body.velocity += body.force * (fixedStep / body.mass);
+					body.force = new Vector3();
+					body.transform.position += body.velocity * fixedStep;
+				}
+				Contacts();
+			}
 			Send("Update");
 			foreach (var o in dying)
 				o.destroyed = true;
