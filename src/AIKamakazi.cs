@@ -13,9 +13,9 @@ public class AIKamakazi : MonoBehaviour {
 	/// <summary>
 	/// Rams the player: deals Damage once and destroys itself. Touching anything else does nothing.
 	/// </summary>
-	void OnCollisionEnter(Collision colision)
+	void OnCollisionEnter(Collision collision)
 	{
-		if (target == colision.gameObject)
+		if (target == collision.gameObject)
 		{
 			targethealth = target.GetComponent(typeof(Health)) as Health;
 			if (targethealth != null)
@@ -30,9 +30,9 @@ public class AIKamakazi : MonoBehaviour {
 	/// <summary>
 	/// Same as the collision path, for trigger colliders.
 	/// </summary>
-	void OnTriggerEnter(Collider colision)
+	void OnTriggerEnter(Collider other)
 	{
-		if (target == colision.gameObject)
+		if (target == other.gameObject)
 		{
 			targethealth = target.GetComponent(typeof(Health)) as Health;
 			if (targethealth != null)

@@ -28,14 +28,14 @@ public class BulletImpact : MonoBehaviour {
 		}
 	}
 	
-	void OnCollisionEnter(Collision colision)
+	void OnCollisionEnter(Collision collision)
 	{
 		// Enemy bullets only hurt the player; player bullets hurt anything with a Health,
 		// including other bullets' owners.
 		if (isTargetPlayer) {
-		if (targetPlayer == colision.gameObject)
+		if (targetPlayer == collision.gameObject)
 		{
-			target = colision.gameObject;
+			target = collision.gameObject;
 			targethealth = target.GetComponent(typeof(Health)) as Health;
 			if (targethealth != null)
 			{
@@ -44,7 +44,7 @@ public class BulletImpact : MonoBehaviour {
 			print("Bullet Detonated");
 			
 		} }else {
-			target = colision.gameObject;
+			target = collision.gameObject;
 			targethealth = target.GetComponent(typeof(Health)) as Health;
 			if (targethealth != null)
 			{
@@ -63,12 +63,12 @@ public class BulletImpact : MonoBehaviour {
 	/// <summary>
 	/// Trigger version of the same rules.
 	/// </summary>
-	void OnTriggerEnter(Collider colision)
+	void OnTriggerEnter(Collider other)
 	{
 		if (isTargetPlayer) {
-		if (targetPlayer == colision.gameObject)
+		if (targetPlayer == other.gameObject)
 		{
-			target = colision.gameObject;
+			target = other.gameObject;
 			targethealth = target.GetComponent(typeof(Health)) as Health;
 			if (targethealth != null)
 			{
@@ -77,7 +77,7 @@ public class BulletImpact : MonoBehaviour {
 			print("Bullet Detonated");
 			
 		} }else {
-			target = colision.gameObject;
+			target = other.gameObject;
 			targethealth = target.GetComponent(typeof(Health)) as Health;
 			if (targethealth != null)
 			{
