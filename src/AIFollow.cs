@@ -59,8 +59,7 @@ public class AIFollow : MonoBehaviour {
 	}
 	
 	void Look () {
-		var betterTarget = target.transform;
-		transform.LookAt(betterTarget);
+		transform.LookAt(target.transform);
 	}
 
 }

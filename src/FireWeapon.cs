@@ -38,10 +38,9 @@ public class FireWeapon : MonoBehaviour {
 	
 	public void Fire()
 	{
-		Vector3 verticle = new Vector3(0.0f, 0.0f, 0.0f);
 		//Shoot out of the muzzle where the trigger was fired
 		Vector3 projectileVelocity = new Vector3(0.0f, 0.0f, projectileSpeed);
-		clone = (GameObject)Instantiate(Bullet, transform.position + verticle, transform.rotation);
+		clone = (GameObject)Instantiate(Bullet, transform.position, transform.rotation);
 		clone.GetComponent<Rigidbody>().AddRelativeForce(projectileVelocity);
 	}
 }

@@ -14,7 +14,7 @@ public class Health : MonoBehaviour {
     void Start () {
 		curHealth = health;
 		levelManager = GameObject.Find("levelManager");
-		setEnd = levelManager.GetComponent<NewLevelTrigger>() as NewLevelTrigger;
+		setEnd = levelManager.GetComponent<NewLevelTrigger>();
 
     }
 
@@ -35,7 +35,6 @@ public class Health : MonoBehaviour {
 		float curValue = curHealth;
 		float maxValue = health;
 		// Fraction 0..1 for the UI fill; can go negative on the final blow.
-		float calcValue = curValue/maxValue;
-		return calcValue;
+		return curValue/maxValue;
 	}
 }

@@ -21,7 +21,7 @@ public class Spawner : MonoBehaviour {
 		curwave = 0;
 		// Index of the last wave; an empty spawncount gives -1, so nothing spawns.
 		wave = spawncount.Length-1;
-		setEnd = levelManager.GetComponent<NewLevelTrigger>() as NewLevelTrigger;
+		setEnd = levelManager.GetComponent<NewLevelTrigger>();
 		setEnd.SetFinalWave(wave);
 		
     }
@@ -37,7 +37,7 @@ public class Spawner : MonoBehaviour {
 				for (int i = 0; i < spawncount[curwave]; i++) {
 					// Random point on a flat square of side 2*spawnRange around the spawner.
 					Vector3 spawnPosition = new Vector3 (Random.Range(-spawnRange, spawnRange), 0.0f, Random.Range(-spawnRange, spawnRange));
-					GameObject clone = (GameObject)Instantiate(EnemyObject, transform.position + spawnPosition, transform.rotation);
+					Instantiate(EnemyObject, transform.position + spawnPosition, transform.rotation);
 					setEnd.AddEnemy();
 				}
 				curwave += 1;
