@@ -3,36 +3,36 @@ using UnityEngine;
 public class PlayerMove : MonoBehaviour {
 	public float speed = 1;
 	public float jumpStrength = 1;
-	private float xspeed;
-	private float yspeed;
-	private float zspeed = 0;
+	private float forwardSpeed;
+	private float strafeSpeed;
+	private float liftSpeed = 0;
 	
 	
 	// FixedUpdate is called once per physics step, so the push does not depend on frame rate.
 	void FixedUpdate () {
 		// Reset each step so released keys stop adding force.
-		xspeed = 0;
-		yspeed = 0;
-		zspeed = 0;
+		forwardSpeed = 0;
+		strafeSpeed = 0;
+		liftSpeed = 0;
 		if (Input.GetKey(KeyCode.W)) {
-			xspeed = speed;
+			forwardSpeed = speed;
 		}
 		// Later checks win: holding W and S together gives backward, A and D gives right.
 		if (Input.GetKey(KeyCode.S)) {
-			xspeed = -speed;
+			forwardSpeed = -speed;
 		}
 		if (Input.GetKey(KeyCode.A)) {
-			yspeed = -speed;
+			strafeSpeed = -speed;
 		}
 		if (Input.GetKey(KeyCode.D)) {
-			yspeed = speed;
+			strafeSpeed = speed;
 		}
 		if (Input.GetKey(KeyCode.Space)) {
-			zspeed = jumpStrength;
+			liftSpeed = jumpStrength;
 		}
 		
 		// Components are placed as (strafe, lift, forward): W/S drive local z, A/D local x.
-		Vector3 strafeForce = new Vector3(yspeed, zspeed, xspeed);
-		GetComponent<Rigidbody>().AddRelativeForce(strafeForce);
+		Vector3 moveForce = new Vector3(strafeSpeed, liftSpeed, forwardSpeed);
+		GetComponent<Rigidbody>().AddRelativeForce(moveForce);
 	}
 }
