@@ -6,10 +6,10 @@ using UnityEngine.UI;
 using Xunit;
 
 // One class, so the tests run one after another on the stand-in's shared scene.
-public class JobTests {
+public class GameTests {
 	NewLevelTrigger level;
 
-	public JobTests() {
+	public GameTests() {
 		Engine.Reset();
 		level = new GameObject("levelManager").AddComponent<NewLevelTrigger>();
 	}
@@ -186,7 +186,7 @@ public class JobTests {
 		var spawn = new GameObject("Spawner").AddComponent<Spawner>();
 		spawn.EnemyObject = enemy;
 		spawn.spawncount = new[] { 1 };
-		// The level manager's Start now runs after the spawner's.
+		// The level manager comes after the spawner in the scene.
 		Engine.scene.Remove(level);
 		Engine.scene.Add(level);
 		Assert.False(Run(1));
